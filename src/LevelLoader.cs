@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.Networking;
+
+public partial class LevelLoader : NetworkBehaviour {
+
+	/// <summary>
+	/// Only the host triggers key generation, and only once per scene load.
+	/// </summary>
+	void Start () {
+        if(isServer){
+            board.GetComponent<BoardScript> ().CallRpcGenerateKeys ();    
+        }
+	}
+}
