@@ -6,6 +6,17 @@ public partial class BoardScript : NetworkBehaviour {
 
 	float timer;
 
+	public List<GameObject> goals = new List<GameObject> ();
+	public List<GameObject> keySpaces = new List<GameObject> ();
+	public List<GameObject> keys = new List<GameObject> ();
+	public GameObject tempKey;
+	public GameObject keyPrefab;
+
+	// The game runs as the host, so the RPC runs here directly, as UNet does on a host's client.
+	public void CallRpcGenerateKeys() {
+		RpcGenerateKeys ();
+	}
+
 	/// <summary>
 	/// Runs on every client, so each client rolls its own random goal and key traits unless the
 	/// host's SyncVar values arrive afterwards.

@@ -4,6 +4,11 @@ using UnityEngine.Networking;
 using UnityEngine.UI;
 
 public partial class GoalScript : NetworkBehaviour {
+    /// <summary>
+    /// The goal's own space, where a key is brought to it; the scene sets it. Dirty bit 1.
+    /// </summary>
+    [SyncVar]
+    public GameObject space;
     public GameObject Networkspace { get { return space; } }
 
     /// <summary>

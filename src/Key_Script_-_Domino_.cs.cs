@@ -69,6 +69,35 @@ public partial class KeyScript : NetworkBehaviour {
         set { SetSyncVar(value, ref isMoving, 32u); }
     }
    
+    [SyncVar]
+    public GameObject space;
+    public GameObject Networkspace
+    {
+        get
+        {
+            return space;
+        }
+        [param: In]
+        set { SetSyncVar(value, ref space, 1u); }
+    }
+    [SyncVar]
+    public GameObject nextSpace;
+    public GameObject NetworknextSpace
+    {
+        get
+        {
+            return nextSpace;
+        }
+        [param: In]
+        set { SetSyncVar(value, ref nextSpace, 64u); }
+    }
+
+    public GameObject triangle;
+    public GameObject pentagon;
+    public GameObject cylinder;
+    public GameObject square;
+    public GameObject currentShape;
+
     public string a;
     public string b;
     public string c;

@@ -17,6 +17,11 @@ public partial class PlayerScript : NetworkBehaviour {
         set { SetSyncVar(value, ref type, 1u); }
     }
 
+    public GameObject key;
+    public GameObject space;
+    public GameObject key2;
+    public GameObject[] keys;
+
     Camera myCamera;
     /// <summary>
     /// Keys are raycast on layer 8 and spaces on layer 9, so the two hits never pick up each
@@ -78,6 +83,19 @@ public partial class PlayerScript : NetworkBehaviour {
     /// <summary>
     /// Runs on the server; the key's own Update on each client then performs the move.
     /// </summary>
+    // The game runs as the host, so each command and RPC runs here directly, as UNet does on a host.
+    public void CallCmdMoveKey(GameObject key, GameObject target) {
+        CmdMoveKey(key, target);
+    }
+
+    public void CallCmdNullKey(GameObject space) {
+        CmdNullKey(space);
+    }
+
+    public void CallRpcApplyAbility() {
+        RpcApplyAbility();
+    }
+
     [Command]
     public void CmdMoveKey(GameObject key, GameObject target) {
         key.GetComponent<KeyScript>().NetworknextSpace = target;      
