@@ -154,7 +154,7 @@ public class PlayScene {
         foreach (GameObject space in all) {
             GameObject key = space.GetComponent<SpaceScript>().key;
             Vector3 point = screenPoint(space);
-            System.Console.WriteLine(space.name + " at " + point.x + " " + point.y + ": " + (key ? traits(key.GetComponent<KeyScript>()) + " | seen: " + string.Join(", ", view(key.GetComponent<KeyScript>())) : "empty"));
+            System.Console.WriteLine(space.name + " at " + System.Math.Round(point.x) + " " + System.Math.Round(point.y) + ": " + (key ? traits(key.GetComponent<KeyScript>()) + " | seen: " + string.Join(", ", view(key.GetComponent<KeyScript>())) : "empty"));
         }
     }
 

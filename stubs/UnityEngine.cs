@@ -35,7 +35,10 @@ namespace UnityEngine {
                 map[k] = kc;
                 c.components.Add(kc);
             }
-            ((Transform)map[g.transform]).children = g.transform.children.ConvertAll(t => copyTree(t.gameObject, map).transform);
+            ((Transform)map[g.transform]).children = g.transform.children.ConvertAll(t => {
+                copyTree(t.gameObject, map);
+                return (Transform)map[t];
+            });
             SceneManagement.SceneManager.objects.Add(c);
             return c;
         }
@@ -124,6 +127,8 @@ namespace UnityEngine {
             SceneManagement.SceneManager.objects.Clear();
             waiting.Clear();
             time = 0;
+            Input.down.Clear();
+            Input.up.Clear();
         }
 
         /// <summary>Takes the object and its children out of the scene: a prefab is an asset.</summary>
