@@ -80,9 +80,6 @@ public partial class PlayerScript : NetworkBehaviour {
         }
     }
 
-    /// <summary>
-    /// Runs on the server; the key's own Update on each client then performs the move.
-    /// </summary>
     // The game runs as the host, so each command and RPC runs here directly, as UNet does on a host.
     public void CallCmdMoveKey(GameObject key, GameObject target) {
         CmdMoveKey(key, target);
@@ -96,6 +93,9 @@ public partial class PlayerScript : NetworkBehaviour {
         RpcApplyAbility();
     }
 
+    /// <summary>
+    /// Runs on the server; the key's own Update on each client then performs the move.
+    /// </summary>
     [Command]
     public void CmdMoveKey(GameObject key, GameObject target) {
         key.GetComponent<KeyScript>().NetworknextSpace = target;      
