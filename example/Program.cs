@@ -21,8 +21,6 @@ public class PlayScene {
     public static PlayScene build(int playerCount) {
         Engine.newScene();
         PlayScene scene = new PlayScene();
-        List<GameObject> spawned = new List<GameObject>();
-
         scene.board = new GameObject("Board").AddComponent<BoardScript>();
         for (int i = 0; i < 4; i++) {
             scene.spaces.Add(makeSpace("Space" + i, new Vector3(i * 2 - 3, 0, 0)));
@@ -72,8 +70,7 @@ public class PlayScene {
         scene.lobby = new GameObject("Lobby").AddComponent<LobbyScript>();
         scene.lobby.availibleTypes = new List<UtilityScript.playerType> { UtilityScript.playerType.Shape, UtilityScript.playerType.Letter, UtilityScript.playerType.Color, UtilityScript.playerType.Sound };
 
-        spawned.Add(scene.board.gameObject); spawned.Add(scene.loader.gameObject); spawned.Add(piece); spawned.Add(scene.goalSpace);
-        spawned.AddRange(scene.spaces);
+        List<GameObject> spawned = new List<GameObject>(scene.spaces) { scene.board.gameObject, scene.loader.gameObject, piece, scene.goalSpace };
         spawned.ForEach(NetworkServer.Spawn);
 
         for (int i = 0; i < playerCount; i++) {
@@ -152,9 +149,10 @@ public class PlayScene {
         System.Console.WriteLine("goal: " + goal.shape + " " + goal.letter + " " + goal.color + " " + goal.sound + " | seen: " + string.Join(", ", view(goal)));
         List<GameObject> all = new List<GameObject>(spaces) { goalSpace };
         foreach (GameObject space in all) {
-            GameObject key = space.GetComponent<SpaceScript>().key;
+            GameObject keyObject = space.GetComponent<SpaceScript>().key;
+            KeyScript key = keyObject ? keyObject.GetComponent<KeyScript>() : null;
             Vector3 point = screenPoint(space);
-            System.Console.WriteLine(space.name + " at " + System.Math.Round(point.x) + " " + System.Math.Round(point.y) + ": " + (key ? traits(key.GetComponent<KeyScript>()) + " | seen: " + string.Join(", ", view(key.GetComponent<KeyScript>())) : "empty"));
+            System.Console.WriteLine(space.name + " at " + System.Math.Round(point.x) + " " + System.Math.Round(point.y) + ": " + (key ? traits(key) + " | seen: " + string.Join(", ", view(key)) : "empty"));
         }
     }
 
