@@ -12,16 +12,10 @@ public partial class BoardScript : NetworkBehaviour {
 	public GameObject tempKey;
 	public GameObject keyPrefab;
 
-	// The game runs as the host, so the RPC runs here directly, as UNet does on a host's client.
-	public void CallRpcGenerateKeys() {
-		RpcGenerateKeys ();
-	}
-
 	/// <summary>
-	/// Runs on every client, so each client rolls its own random goal and key traits unless the
-	/// host's SyncVar values arrive afterwards.
+	/// Runs on the server only, so the goal and key traits are rolled once and reach clients with
+	/// the spawned keys as SyncVar values.
 	/// </summary>
-	[ClientRpc]
 	public void RpcGenerateKeys() {
 		foreach (GameObject goal in goals) {
 			GoalScript goalScript = goal.GetComponent<GoalScript> ();

@@ -9,7 +9,7 @@ public partial class LevelLoader : NetworkBehaviour {
 	/// </summary>
 	void Start () {
         if(isServer){
-            board.GetComponent<BoardScript> ().CallRpcGenerateKeys ();    
+            board.GetComponent<BoardScript> ().RpcGenerateKeys ();    
         }
 	}
 }

@@ -69,7 +69,7 @@ public partial class PlayerScript : NetworkBehaviour {
                 } if (type == UtilityScript.playerType.Sound) {
                     if (Physics.Raycast(getTarget, out hit, 15f, keyMask)) {
                         key2 = hit.collider.gameObject;
-                        if (key = key2) {
+                        if (key == key2) {
                             key.GetComponent<KeyScript>().audioPlayer.Play();
                         }
                     }
