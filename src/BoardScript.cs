@@ -79,7 +79,7 @@ public partial class BoardScript : NetworkBehaviour {
         CreatedKeyScript.Networkcolor = nColor;
         CreatedKeyScript.Networksound = nSound;
 
-        return CreatedKey.gameObject;
+        return CreatedKey;
 
     }
 }

@@ -57,7 +57,6 @@ namespace UnityEngine {
             SceneManagement.SceneManager.objects.Add(this);
         }
 
-        public GameObject gameObject { get { return this; } }
         internal bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
         public void SetActive(bool value) { activeSelf = value; }
 
