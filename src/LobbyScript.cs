@@ -5,7 +5,7 @@ using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 
 public class LobbyScript : NetworkLobbyManager {
-    public System.Collections.Generic.List<UtilityScript.playerType> availibleTypes;
+    public List<UtilityScript.playerType> availibleTypes;
 
     /// <summary>
     /// Gives each joining game player a random trait type not yet taken; availibleTypes must hold
